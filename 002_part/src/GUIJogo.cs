@@ -687,11 +687,11 @@ public class GUIJogo : MonoBehaviour
                     if (Recorder.ghostScore != -1)
                     {
                         GUI.Label(new Rect(finalRight.width - finalRight.width * (float)vTweenScale[19] + Screen.width - 397, Screen.height / 2 - 12, 250, 20), "DIFERENÇA", GuiStyleMenuE);
-                        GUI.Label(new Rect(finalRight.width - finalRight.width * (float)vTweenScale[19] + Screen.width - 255, Screen.height / 2 - 12, 80, 20), "--:--.---", GuiStyleMenuD);
+                        GUI.Label(new Rect(finalRight.width - finalRight.width * (float)vTweenScale[19] + Screen.width - 255, Screen.height / 2 - 12, 80, 20), feedbackDiferenca, GuiStyleMenuD);
                     }
                     GUI.Label(new Rect(finalRight.width - finalRight.width * (float)vTweenScale[19] + Screen.width - 397, Screen.height / 2 + 15, 250, 20), "POSIÇÃO ATUAL", GuiStyleMenuE);
                     GUI.DrawTexture(new Rect(finalRight.width - finalRight.width * (float)vTweenScale[19] + Screen.width - 214, Screen.height / 2 - (finalLuzVermelha.height / 2) - 62, finalLuzVermelha.width, finalLuzVermelha.height), finalLuzVermelha);
-                    GUI.Label(new Rect(finalRight.width - finalRight.width * (float)vTweenScale[19] + Screen.width - 235, Screen.height / 2 + 15, 60, 20), "----", GuiStyleMenuD);
+                    GUI.Label(new Rect(finalRight.width - finalRight.width * (float)vTweenScale[19] + Screen.width - 235, Screen.height / 2 + 15, 60, 20), feedbackPosicao > 0 ? feedbackPosicao.ToString(CultureInfo.InvariantCulture) : "----", GuiStyleMenuD);
 
                     // Botões de Melhorar Tempo
                     if (melhorouTempo >= 0 || JogarNovamenteFlag)
@@ -897,6 +897,37 @@ public class GUIJogo : MonoBehaviour
                         bTerminouParcial = false;
                     }
                     GUI.EndGroup();
+
+                    // The challenge field, in the right-hand column: a player's name, and Enter (in
+                    // Update) races against that player's ghost. Its focus stops time.
+                    GUI.SetNextControlName("desafiar");
+                    Desafiar = GUI.TextField(new Rect(Screen.width - 200, 10 + offSetDesafio, 190, 20), Desafiar, maxLenghtInput, GuiStyleMenuAmareloE);
+                    if (!foco && GUI.GetNameOfFocusedControl() == "desafiar")
+                    {
+                        foco = true;
+                        Time.timeScale = 0;
+                    }
+                    // The ranking asked for by Enter on the current ghost's name, under the field
+                    if (estadoDesafiar && RankingRetorno)
+                    {
+                        for (int i = 0; i < Registros.length / 3; i++)
+                        {
+                            GUI.DrawTexture(new Rect(Screen.width - 205, 40 + offSetDesafio + i * 20, 200, 20), rankingLinha);
+                            GUI.Label(new Rect(Screen.width - 200, 40 + offSetDesafio + i * 20, 120, 20), (string)Registros[i * 3], GuiStyleMenuE);
+                            GUI.Label(new Rect(Screen.width - 80, 40 + offSetDesafio + i * 20, 75, 20), (string)Registros[i * 3 + 1], GuiStyleMenuD);
+                        }
+                        Rect fechar = new Rect(Screen.width - 205, 40 + offSetDesafio + (Registros.length / 3) * 20, rankingFechar.width, rankingFechar.height);
+                        GUI.DrawTexture(fechar, rankingFechar);
+                        if (GUI.Button(fechar, new GUIContent(""), btnStyle))
+                        {
+                            audioClick.Play();
+                            estadoDesafiar = false;
+                            RankingRetorno = false;
+                            GUI.FocusControl("nada");
+                            foco = false;
+                            Time.timeScale = lastTimeScale;
+                        }
+                    }
 
                     // While the text field has focus, a large transparent button catches clicks
                     // outside the right-hand column to drop focus and resume time.

@@ -195,6 +195,10 @@ public class Recorder : MonoBehaviour
         {
             Globais.estado = Globais.ERRO;
         }
+        else
+        {
+            Recorder.scoreId = Convert.ToInt32(resultado, CultureInfo.InvariantCulture);
+        }
     }
 
     public void UpdateScoreRowCallback(String resultado, String erro)
@@ -268,6 +272,7 @@ public class Recorder : MonoBehaviour
         if (replay != null)
             ghost = true;
         replay.StartReplay();
+        StartCoroutine(ServerConnection.CreateScoreRow(Globais.userId, Globais.carId, CreateScoreRowCallback));
     }
 
     // Stop recording and keep the best record as ghost
@@ -281,6 +286,8 @@ public class Recorder : MonoBehaviour
             menu.TerminouVolta(totalTime);
             Recorder.locked = true;
             menu.feedbackIda = null;
+            StartCoroutine(ServerConnection.UpdateScoreRow(Globais.userId, Recorder.scoreId, firstTime, secondTime, totalTime, UpdateScoreRowCallback));
+            StartCoroutine(ServerConnection.GetStats(Globais.userId, menu.StatsCallbackIda));
             menu.LiberaRestart();
 
             // Replaces the ghost when none exists (-1) or this run is faster, unless a new ghost
@@ -300,6 +307,7 @@ public class Recorder : MonoBehaviour
                 Globais.ghostSubscore2 = secondTime;
                 Globais.ghostCarId = ghostCarId;
                 this.resetXForm = true;
+                StartCoroutine(ServerConnection.SetGhost(Globais.userId, Recorder.scoreId, currentInterval, arr, menu.SetGhostProgressCallback, SetGhostCallback));
 
                 menu.BaixouGhostFinal(totalTime);
             }
