@@ -57,8 +57,14 @@ public class RestartWhenStuck : MonoBehaviour
         return false;
     }
 
+    //Put the car back, stopped, at the last checkpoint it passed, facing as the checkpoint does
     public void ResetCar()
     {
+        Transform ponto = this.track.UltimoPonto();
+        this.transform.position = ponto.position;
+        this.transform.rotation = ponto.rotation;
+        this.rigidbody.velocity = Vector3.zero;
+        ((Car) this.GetComponent(typeof(Car))).motorSpeed = 0f;
     }
     public void Main()
     {

@@ -52,6 +52,14 @@ public class Track : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The last checkpoint passed in order, or the spawn point before the first.
+	/// </summary>
+	public Transform UltimoPonto() {
+		if (@checked.length > 0) return ((Checkpoint) @checked[@checked.length - 1]).transform;
+		return GameObject.Find("SpawnPointNormal").transform;
+	}
+
 	public void Main() {
 	}
 
