@@ -129,10 +129,7 @@ public static class Cenas
         Transform[] rodas = new Transform[4];
         string[] nomes = { "WheelFL", "WheelFR", "WheelBL", "WheelBR" };
         for (int i = 0; i < 4; i++)
-        {
             rodas[i] = Objeto(nomes[i], carro.transform, i % 2 == 0 ? -0.8f : 0.8f, i < 2 ? 1.3f : -1.3f).transform;
-            Com<Wheel>(rodas[i].gameObject);
-        }
         Car car = Com<Car>(carro, c =>
         {
             c.engineLow = Som("engineLow", carro.transform, true);
@@ -158,6 +155,9 @@ public static class Cenas
             c.maxTorque = 300;
             c.centerOfMass = new Vector3(0, -0.3f, 0);
         });
+        // After the Car, so that each fixed step the car sets the wheels' speed before they drive
+        foreach (Transform roda in rodas)
+            Com<Wheel>(roda.gameObject);
         GameObject sensor = Objeto("Sensor", carro.transform);
         Com<Collider>(sensor, c => { c.isTrigger = true; c.size = new Vector3(3, 2, 3); });
         Preencher(Com<CollisionSound>(sensor));

@@ -29,6 +29,7 @@ public static class Host
         ServerConnection.servlet = i > 0 ? args[i + 1] : new ScoreServer(PortaLivre(), jogadores).servlet;
         Globais.userId = jogadores.Keys.First();
         Globais.userName = jogadores[Globais.userId];
+        Iniciar(Console.Out);
         Executar(File.ReadAllLines(args[0]), Console.Out);
         return 0;
     }
@@ -42,14 +43,19 @@ public static class Host
         return porta;
     }
 
-    /// <summary>Loads level 0 and plays the script to its end or to quit.</summary>
-    public static void Executar(IEnumerable<string> roteiro, TextWriter saida)
+    /// <summary>Registers the scenes and loads level 0, printing each level load.</summary>
+    public static void Iniciar(TextWriter saida)
     {
         Engine.Reset();
         Cenas.Registrar();
         Engine.levelLoaded = (n, nome) => saida.WriteLine($"[{Time.realtimeSinceStartup:0.00}] level {n} \"{nome}\"");
         Application.LoadLevel(0);
         Engine.Frame(0);
+    }
+
+    /// <summary>Plays the script, from the frames already run, to its end or to quit.</summary>
+    public static void Executar(IEnumerable<string> roteiro, TextWriter saida)
+    {
         foreach (string linha in roteiro.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
         {
             string[] partes = linha.Split(' ', 2);

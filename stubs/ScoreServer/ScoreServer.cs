@@ -53,34 +53,29 @@ public class ScoreServer
     {
         while (ouvinte.IsListening)
         {
-            HttpListenerContext c;
             try
             {
-                c = ouvinte.GetContext();
+                Atender(ouvinte.GetContext());
             }
-            catch (HttpListenerException)
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
             {
-                return;
+                // stopped, or the client went away
             }
-            catch (ObjectDisposedException)
-            {
-                return;
-            }
-            HttpListenerRequest r = c.Request;
-            byte[] corpo;
-            using (MemoryStream m = new MemoryStream())
-            {
-                r.InputStream.CopyTo(m);
-                corpo = m.ToArray();
-            }
-            Func<string, string> campo = n => r.QueryString[n] ?? r.Headers[n];
-            byte[] resposta;
-            lock (linhas)
-                resposta = Responder(campo, corpo);
-            c.Response.StatusCode = resposta == null ? 400 : 200;
-            c.Response.OutputStream.Write(resposta ?? new byte[0]);
-            c.Response.Close();
         }
+    }
+
+    void Atender(HttpListenerContext c)
+    {
+        HttpListenerRequest r = c.Request;
+        MemoryStream corpo = new MemoryStream();
+        r.InputStream.CopyTo(corpo);
+        Func<string, string> campo = n => r.QueryString[n] ?? r.Headers[n];
+        byte[] resposta;
+        lock (linhas)
+            resposta = Responder(campo, corpo.ToArray());
+        c.Response.StatusCode = resposta == null ? 400 : 200;
+        c.Response.OutputStream.Write(resposta ?? new byte[0]);
+        c.Response.Close();
     }
 
     static float Numero(string s) => float.Parse(s, CultureInfo.InvariantCulture);
