@@ -8,9 +8,12 @@ public class TesteCorrida : Visita
     [Fact]
     public void LoadingShowsProgressEasesTheLogoInAndLoadsTheSelection()
     {
-        Ate(0.5f);
+        Roteiro("0.2 mouse 256 150", "0.5 mouse 256 150");
         Assert.Contains("\"100%\"", GUI.drawn);
-        Assert.True(GameObject.Find("Logo").transform.position.y > -5);
+        Transform logo = GameObject.Find("Logo").transform;
+        Assert.True(logo.position.y > -5);
+        Assert.InRange(logo.localEulerAngles.z, 5, 20);
+        Assert.InRange(logo.localEulerAngles.x, 5, 20);
         Ate(1.1f);
         Assert.Equal("SelectCar", Application.loadedLevelName);
     }
@@ -18,7 +21,9 @@ public class TesteCorrida : Visita
     [Fact]
     public void SelectionKeepsTheSecondCarAndItsColourAndLoadsTheRace()
     {
-        Roteiro("4 click 557 555", "6 click 98 561", "12 click 511 555");
+        Roteiro("4 mouse 557 555", "4.6 click 557 555");
+        Assert.Contains("[corLegenda4]", GUI.drawn);
+        Roteiro("6 click 98 561", "12 click 511 555");
         Assert.Equal(0, Globais.carId);
         Roteiro("13 click 970 546", "13.6 mouse 0 0");
         Assert.Equal(1, Globais.carId);
@@ -59,6 +64,18 @@ public class TesteCorrida : Visita
         Assert.True(car.motorSpeed < 0);
         Assert.True(Script<Renderer>("Flares_White").enabled);
         Assert.True(Script<AudioSource>("engineLow").volume > 0);
+
+        float antes = car.motorSpeed;
+        car.AddForceOnMotor(-10 * car.motorTorque);
+        Assert.Equal(antes - 10, car.motorSpeed, 3);
+        Roteiro("17.1 axis Turbo 1", "17.2 mouse 0 0");
+        Assert.True(car.derrapada);
+        Assert.True(Script<AudioSource>("engineDerrapada").volume > 0);
+        car.SetShade(true);
+        Ate(17.3f);
+        Assert.InRange(Script<Renderer>("WheelFL").material.color.r, 0.41f, 0.99f);
+        Ate(17.6f);
+        Assert.Equal(0.4f, Script<Renderer>("WheelFL").material.color.r, 3);
     }
 
     [Fact]
@@ -139,6 +156,9 @@ public class TesteCorrida : Visita
         Roteiro("14 key r", "17 click 875 560", "17.1 mouse 0 0");
         Assert.Equal(2, cargas);
         Assert.Equal("Game", Application.loadedLevelName);
+        Script<GUIJogo>("Main Camera").SetFullscreen(true);
+        Assert.Equal(Globais.fsWidth, Screen.width);
+        Script<GUIJogo>("Main Camera").SetFullscreen(false);
         Roteiro("20 click 847 539", "20.1 mouse 0 0");
         Assert.Equal("SelectCar", Application.loadedLevelName);
     }

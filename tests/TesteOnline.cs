@@ -30,7 +30,9 @@ public class TesteOnline : Visita
         Assert.Contains("[finalUploadBarra]", GUI.drawn);
         Assert.False(Recorder.locked);
 
-        string ranking = null, estatistica = null;
+        string ranking = null, estatistica = null, nome = null;
+        Pedir(ServerConnection.GetUserName(2, (r, e) => nome = r));
+        Assert.Equal("bia", nome);
         byte[] ghost = null;
         Pedir(ServerConnection.GetRanking((r, e) => ranking = r));
         Pedir(ServerConnection.GetStats("ana", (r, e) => estatistica = r));

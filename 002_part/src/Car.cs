@@ -216,7 +216,7 @@ public class Car : MonoBehaviour {
 	public IEnumerator   SetColorK ( float final){
 		// Starts at full brightness or at the dark level of 0.4 and steps toward final; the clamp
 		// to 0.4..1 lets r land exactly on final so the loop ends.
-		float r = !object.Equals(body.material.color.r, Globais.carColor) ? 0.4f : 1;
+		float r = body.material.color.r != Globais.carColor.r ? 0.4f : 1;
 		Color newColor = new Color(1,1,1,1);
 		
 		while (r != final){
