@@ -101,15 +101,16 @@ public static class Cenas
     static void Game()
     {
         Com<GUITexture>(Objeto("GUIPreto"));
-        GameObject spawn = Objeto("SpawnPointNormal");
+        Objeto("SpawnPointNormal");
         Com<Projector>(Objeto("Projector", Objeto("Shadow", Objeto("Efeitos").transform).transform));
 
         // A wall behind the spawn point, for backing into
         Com<Collider>(Objeto("Muro", null, -3, -20), c => c.size = new Vector3(7, 3, 1));
 
         // Scenery: props that Quebravel turns into bodies and SemColisao strips or makes triggers
-        Preencher(Com<Quebravel>(Objeto("Cenario")));
-        Com<SemColisao>(GameObject.Find("Cenario"));
+        GameObject cenario = Objeto("Cenario");
+        Preencher(Com<Quebravel>(cenario));
+        Com<SemColisao>(cenario);
         Com<MeshCollider>(Objeto("Cone", null, 1.5f, 14), c => c.gameObject.tag = "Cone");
         Com<Collider>(Objeto("Peixe", null, 1, 20), c => c.gameObject.tag = "SemColisao");
         Com<Collider>(Objeto("Arbusto", null, -20, 20), c => c.gameObject.tag = "ColisaoTrigger");
@@ -226,12 +227,11 @@ public static class Cenas
             g.car = car;
             g.desafio = replay;
             g.recorder = recorder;
+            g.musica = Som("musica", camera.transform, true);
+            // the heartbeat loops silent until the ghost is close
+            g.audioCoracao = Som("audioCoracao", camera.transform, true);
+            g.audioCoracao.volume = 0;
         }));
-        gui.audioCoracao.loop = true;
-        gui.audioCoracao.volume = 0;
-        gui.audioCoracao.Play();
-        gui.musica.loop = true;
-        gui.musica.Play();
         recorder.menu = gui;
         track.gui = gui;
     }

@@ -202,13 +202,11 @@ namespace UnityEngine
     {
         public static int width = 1024;
         public static int height = 600;
-        public static bool fullScreen;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 
