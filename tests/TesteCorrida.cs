@@ -178,6 +178,13 @@ public class TesteCorrida : Visita
         Ate(19);
         Assert.Contains("barreira", AudioSource.played);
         Assert.InRange(Script<AudioSource>("barreira").volume, 1, 2);
+
+        GameObject grade = new GameObject("Grade") { tag = "Grade" };
+        GameObject.Find("Cone").tag = "Untagged";
+        AudioSource.played.Clear();
+        Script<CollisionSound>("Sensor").OnTriggerEnter(grade.AddComponent<Collider>());
+        Script<CollisionSound>("Sensor").OnTriggerEnter(cone.collider);
+        Assert.Equal(new[] { "metalCollisionSound" }, AudioSource.played);
     }
 
     [Fact]
