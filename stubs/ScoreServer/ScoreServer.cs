@@ -83,10 +83,10 @@ public class ScoreServer
 
     byte[] Responder(Func<string, string> campo, byte[] corpo)
     {
-        Linha linha = campo("scoreId") == null ? null : linhas.FirstOrDefault(l => l.id == int.Parse(campo("scoreId"), CultureInfo.InvariantCulture)
-            && l.userId == int.Parse(campo("userId"), CultureInfo.InvariantCulture));
         int? usuario = campo("userId") != null ? int.Parse(campo("userId"), CultureInfo.InvariantCulture)
             : jogadores.Where(j => j.Value == campo("userName")).Select(j => (int?)j.Key).FirstOrDefault();
+        Linha linha = campo("scoreId") == null ? null
+            : linhas.FirstOrDefault(l => l.id == int.Parse(campo("scoreId"), CultureInfo.InvariantCulture) && l.userId == usuario);
         switch (campo("action"))
         {
             case "createScoreRow":

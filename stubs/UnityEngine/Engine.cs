@@ -29,17 +29,13 @@ namespace UnityEngine
         /// <summary>Forgets scenes, objects, time, input and the GUI, as at the start of a player.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in objetos.ToList())
-                g.Destruir();
+            Esvaziar();
             cenas.Clear();
-            rotinas.Clear();
             exceptions.Clear();
             nivelPedido = -1;
             levelLoaded = null;
             Time.Zerar();
             Input.Zerar();
-            GUI.Zerar();
-            Physics.Zerar();
             AudioSource.played.Clear();
             AudioListener.pause = false;
             Screen.width = 1024;
@@ -140,15 +136,21 @@ namespace UnityEngine
             }
         }
 
-        static void Carregar()
+        /// <summary>Unloads the scene: its objects, their coroutines, the GUI focus and the contacts.</summary>
+        static void Esvaziar()
         {
-            int nivel = nivelPedido;
-            nivelPedido = -1;
             foreach (GameObject g in objetos.ToList())
                 g.Destruir();
             rotinas.Clear();
             GUI.Zerar();
             Physics.Zerar();
+        }
+
+        static void Carregar()
+        {
+            int nivel = nivelPedido;
+            nivelPedido = -1;
+            Esvaziar();
             Application.loadedLevel = nivel;
             Application.loadedLevelName = cenas[nivel].Key;
             cenas[nivel].Value();

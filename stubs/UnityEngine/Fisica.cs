@@ -85,21 +85,22 @@ namespace UnityEngine
                     if (!(a.isTrigger || b.isTrigger) || (ra == null && rb == null) || ra == rb || !a.Toca(b, Vector3.zero))
                         continue;
                     agora.Add((a, b));
-                    if (!tocando.Contains((a, b)))
-                        Avisar("OnTriggerEnter", a, b);
-                    Avisar("OnTriggerStay", a, b);
+                    foreach ((Collider este, Collider outro) in new[] { (a, b), (b, a) })
+                    {
+                        if (!tocando.Contains((a, b)))
+                            Avisar("OnTriggerEnter", este, outro);
+                        Avisar("OnTriggerStay", este, outro);
+                    }
                 }
             tocando = agora;
         }
 
-        static void Avisar(string mensagem, Collider a, Collider b)
+        /// <summary>Tells the scripts on one collider's object about the other collider.</summary>
+        static void Avisar(string mensagem, Collider este, Collider outro)
         {
-            foreach (MonoBehaviour s in a.gameObject.componentes.OfType<MonoBehaviour>().ToList())
-                if (a && b)
-                    Engine.Invocar(s, mensagem, b);
-            foreach (MonoBehaviour s in b.gameObject.componentes.OfType<MonoBehaviour>().ToList())
-                if (a && b)
-                    Engine.Invocar(s, mensagem, a);
+            foreach (MonoBehaviour s in este.gameObject.componentes.OfType<MonoBehaviour>().ToList())
+                if (este && outro)
+                    Engine.Invocar(s, mensagem, outro);
         }
     }
 }
