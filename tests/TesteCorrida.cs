@@ -84,6 +84,9 @@ public class TesteCorrida : Visita
         Roteiro("6 click 98 561", "12 click 970 546", "12.6 mouse 0 0");
         Assert.Equal("carroceriaSW", Script<MeshFilter>("207_HB_Carroceria").mesh.name);
         Assert.Equal(200, Script<Car>("Car").maxMotorSpeed);
+        Correr(21.5f);
+        Roteiro("50 click 609 513", "50.6 mouse 0 0");
+        Assert.Equal("ghostSW", Script<MeshFilter>("207_HB_Cor").mesh.name);
     }
 
     [Fact]

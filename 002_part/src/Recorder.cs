@@ -299,6 +299,7 @@ public class Recorder : MonoBehaviour
                 ghostScore = totalTime;
                 ghostSubscore1 = firstTime;
                 ghostSubscore2 = secondTime;
+                ghostCarId = Globais.carId;
                 Globais.ghostName = Globais.userName;
                 Globais.ghostReplay = arr;
                 Globais.ghostInterval = this.currentInterval;
