@@ -47,8 +47,9 @@ public class TesteCorrida : Visita
     [Fact]
     public void CarDrivesTurnsBrakesAndReversesOnItsWheels()
     {
-        Roteiro(Jogar, "13 axis Vertical 1", "14 mouse 0 0");
+        Roteiro("4.6 click 465 555", Jogar, "13 axis Vertical 1", "14 mouse 0 0");
         Car car = Script<Car>("Car");
+        Assert.Equal(new Color(0, 0, 0, 0), Globais.carColor);
         Assert.True(car.motorSpeed > 10);
         Assert.True(car.transform.position.z > 5);
         Assert.Equal(0, car.transform.position.x, 3);
@@ -76,6 +77,9 @@ public class TesteCorrida : Visita
         Assert.InRange(Script<Renderer>("WheelFL").material.color.r, 0.41f, 0.99f);
         Ate(17.6f);
         Assert.Equal(0.4f, Script<Renderer>("WheelFL").material.color.r, 3);
+        car.SetShade(false);
+        Ate(18);
+        Assert.Equal(1, Script<Renderer>("WheelFL").material.color.r, 3);
     }
 
     [Fact]
@@ -101,8 +105,9 @@ public class TesteCorrida : Visita
         Assert.Equal(3, Track.volta);
         Recorder recorder = Script<Recorder>("Car");
         string[] tela = GUI.drawn.ToArray();
-        Assert.Contains("\"00:32.300\"", tela);
-        Assert.Equal("00:32.300", GUIJogo.FormatTime(recorder.totalTime));
+        Assert.Contains("\"00:32.280\"", tela);
+        Assert.Equal(recorder.thirdTime, recorder.totalTime);
+        Assert.Equal("00:32.280", GUIJogo.FormatTime(recorder.totalTime));
         Assert.Contains("[finalLeft]", tela);
         Assert.Contains("\"" + GUIJogo.FormatTime(recorder.firstTime) + "\"", tela);
         Assert.Contains("\"" + GUIJogo.FormatTime(recorder.thirdTime - recorder.secondTime) + "\"", tela);
@@ -195,10 +200,10 @@ public class TesteCorrida : Visita
     {
         Roteiro(Jogar, "13 axis Vertical 1", "13.6 axis Vertical -1", "14 mouse 0 0");
         Transform carro = GameObject.Find("Car").transform;
-        while (carro.position.z > -17)
+        while (carro.position.z > -17 && Time.time < 20)
             Engine.Frame(Host.Quadro);
         float encostou = Time.time;
-        while (carro.position.z < 0)
+        while (carro.position.z < 0 && Time.time < 30)
             Engine.Frame(Host.Quadro);
         Assert.InRange(Time.time - encostou, 2, 2.2f);
         Assert.Equal(GameObject.Find("Chegada").transform.position, carro.position);

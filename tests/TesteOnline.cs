@@ -37,7 +37,7 @@ public class TesteOnline : Visita
         Pedir(ServerConnection.GetRanking((r, e) => ranking = r));
         Pedir(ServerConnection.GetStats("ana", (r, e) => estatistica = r));
         Pedir(ServerConnection.GetReplay(1, (r, e) => ghost = r));
-        Assert.Matches(@"^bia;30;1;ana;32\.3\d*;0$", ranking);
+        Assert.Matches(@"^bia;30;1;ana;32\.28\d*;0$", ranking);
         Assert.StartsWith("2;32.", estatistica);
         Assert.Equal(Script<Recorder>("Car").totalTime, BitConverter.ToSingle(ghost, 0));
         Assert.Equal(8 + 140 * Globais.ghostReplay.Length, ghost.Length);

@@ -261,16 +261,18 @@ public class ServerConnection : MonoBehaviour {
 		System.Text.UTF8Encoding ue = new System.Text.UTF8Encoding();
 		byte[] bytes = ue.GetBytes(strToEncrypt);
 
-		SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider();
-		byte[] hashBytes = sha1.ComputeHash(bytes);
+		byte[] hashBytes;
+		using(SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider())
+			hashBytes = sha1.ComputeHash(bytes);
 
 		string hashString = BitConverter.ToString(hashBytes).Replace("-", string.Empty).ToLower();
 		return hashString.PadLeft(40, '0');
 	}
 	
 	public static string SHA1Sum(byte[] bytes) {
-		SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider();
-		byte[] hashBytes = sha1.ComputeHash(bytes);
+		byte[] hashBytes;
+		using(SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider())
+			hashBytes = sha1.ComputeHash(bytes);
 
 		string hashString = BitConverter.ToString(hashBytes).Replace("-", string.Empty).ToLower();
 		return hashString.PadLeft(40, '0');

@@ -214,9 +214,9 @@ public class Car : MonoBehaviour {
 	
 	// coroutine para variar a cor do carro
 	public IEnumerator   SetColorK ( float final){
-		// Starts at full brightness or at the dark level of 0.4 and steps toward final; the clamp
-		// to 0.4..1 lets r land exactly on final so the loop ends.
-		float r = body.material.color.r != Globais.carColor.r ? 0.4f : 1;
+		// Starts at full brightness when darkening or at the dark level of 0.4 when lightening, and
+		// steps toward final; the clamp to 0.4..1 lets r land exactly on final so the loop ends.
+		float r = dark ? 1 : 0.4f;
 		Color newColor = new Color(1,1,1,1);
 		
 		while (r != final){
@@ -242,12 +242,12 @@ public class Car : MonoBehaviour {
 			if (dark)
 			{
 				StopCoroutine("SetColorK");
-				StartCoroutine(SetColorK(0.4f));
+				StartCoroutine("SetColorK", 0.4f);
 			}
 			else
 			{
 				StopCoroutine("SetColorK");
-				StartCoroutine(SetColorK(1f));
+				StartCoroutine("SetColorK", 1f);
 			}
 		}
 	}
@@ -260,7 +260,7 @@ public class Car : MonoBehaviour {
 		motorSpeed += force / motorTorque;
 	}
 	
-	public void	Main ()
+	public void	Awake ()
 	{
 		// Wheel scripts get their car reference and driven flags here, and FixedUpdate uses these
 		// wheel scripts.

@@ -278,9 +278,12 @@ public class Recorder : MonoBehaviour
     // Stop recording and keep the best record as ghost
     public void FinishRecording()
     {
-        // Forces one last sample so the final pose is recorded.
+        // Forces one last sample so the final pose is recorded; totalTime stays at the time the
+        // last lap ended.
+        float tempo = totalTime;
         timeleft = 0;
         FixedUpdate();
+        totalTime = tempo;
         if (ghost)
         {
             menu.TerminouVolta(totalTime);

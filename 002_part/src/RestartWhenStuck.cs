@@ -44,7 +44,7 @@ public class RestartWhenStuck : MonoBehaviour
             {
                 average += Mathf.Abs(((Wheel) this.wheels[i]).speed);
             }
-            // No Wheel children means dividing by zero; wheels is only filled by Main.
+            // No Wheel children means dividing by zero; wheels is only filled by Awake.
             average /= this.wheels.Length;
             // Wheels spinning faster than 1 on average while body speed is under 0.1 (squared
             // 0.01) counts as stuck.
@@ -66,7 +66,7 @@ public class RestartWhenStuck : MonoBehaviour
         this.rigidbody.velocity = Vector3.zero;
         ((Car) this.GetComponent(typeof(Car))).motorSpeed = 0f;
     }
-    public void Main()
+    public void Awake()
     {
         //Get wheels
         this.wheels = this.GetComponentsInChildren(typeof (Wheel));

@@ -472,7 +472,7 @@ public class SelectCar : MonoBehaviour {
 				GUI.DrawTexture (new Rect(10,Screen.height-128*(float)vTweenScale[1],trocaHB.width,trocaHB.height),trocaHB);
 			}
 			
-			if (new Rect(10,Screen.height-128*(float)vTweenScale[1],trocaSW.width,trocaSW.height).Contains(Event.current.mousePosition) && (float)vTweenScale[10] >= 1) {
+			if (new Rect(10,Screen.height-128*(float)vTweenScale[1],trocaSW.width,trocaSW.height).Contains(Event.current.mousePosition) && (float)vTweenScale[1] >= 1) {
 				if (!tocaAudioTroca) {
 					audioOver.Play();
 					tocaAudioTroca = true;

@@ -1,4 +1,4 @@
-// Stand-in for Unity: the player loop that Unity runs on a loaded scene (Main, Start, FixedUpdate
+// Stand-in for Unity: the player loop that Unity runs on a loaded scene (Awake, Start, FixedUpdate
 // with the physics step, Update, coroutines, LateUpdate, OnGUI), with Time, Application, Screen and
 // Debug. Engine is this stand-in's side for a host: it registers scenes built in code and runs
 // frames.
@@ -94,7 +94,7 @@ namespace UnityEngine
             foreach (MonoBehaviour s in novos.Where(s => !s.principal))
             {
                 s.principal = true;
-                Invocar(s, "Main");
+                Invocar(s, "Awake");
             }
             foreach (MonoBehaviour s in novos.Where(s => s.enabled && s))
             {
