@@ -125,12 +125,12 @@ public class Car : MonoBehaviour {
 			// Diminue a velocidade 
 			if(derrapada) 
 				if(motorInput == 1)
-					motorSpeed = motorSpeed * (float)0.99;
+					motorSpeed = motorSpeed * 0.99f;
 				else
-					motorSpeed = motorSpeed * (float)0.9;
+					motorSpeed = motorSpeed * 0.9f;
 			else 					
 				if(motorInput < 0 && motorSpeed > 0){ 
-					motorSpeed = motorSpeed * (float)0.98;
+					motorSpeed = motorSpeed * 0.98f;
 				}
 			// Para parar o carro dunateado caso a velocidade seja baixa
 			if(derrapada)

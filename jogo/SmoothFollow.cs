@@ -30,21 +30,21 @@ public class SmoothFollow : MonoBehaviour {
 	/// Runs in LateUpdate so it reads the target's pose after this frame's movement.
 	/// </summary>
 	public void LateUpdate() {
-		if (!(bool) (target)) return;
+		if (!target) return;
 		float wantedRotationAngle = target.eulerAngles.y;
-		float wantedHeight = (float) target.position.y + (float) height;
-		float currentRotationAngle = (float) transform.eulerAngles.y;
-		float currentHeight = (float) transform.position.y;
+		float wantedHeight = target.position.y + height;
+		float currentRotationAngle = transform.eulerAngles.y;
+		float currentHeight = transform.position.y;
 		// Only yaw and height are damped. With rotationDamping 3 at 60 fps, t is about 0.05, so
 		// about 5% of the gap closes per frame.
-		currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, (float) rotationDamping * Time.deltaTime);
-		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, (float) heightDamping * Time.deltaTime);
-		Quaternion currentRotation = Quaternion.Euler(0.0f, (float) currentRotationAngle, 0.0f);
-		transform.position = (Vector3) target.position;
+		currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
+		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
+		Quaternion currentRotation = Quaternion.Euler(0.0f, currentRotationAngle, 0.0f);
+		transform.position = target.position;
 		// Horizontal position snaps to distance units behind the target along the damped yaw.
-		transform.position -= currentRotation * Vector3.forward * (float) distance;
-		transform.position = new Vector3(((Vector3) transform.position).x, (float) currentHeight, ((Vector3) transform.position).z);
-		transform.LookAt((Transform) target);
+		transform.position -= currentRotation * Vector3.forward * distance;
+		transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
+		transform.LookAt(target);
 	}
 
 	public void Main() {

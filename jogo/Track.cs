@@ -22,8 +22,8 @@ public class Track : MonoBehaviour {
 	public void Start() {
 		// volta is static, so it must be reset for each new race.
 		volta = 0;
-		recorder.transform.position = ((GameObject) GameObject.Find("SpawnPointNormal")).transform.position;
-		recorder.transform.rotation = ((GameObject) GameObject.Find("SpawnPointNormal")).transform.rotation;
+		recorder.transform.position = GameObject.Find("SpawnPointNormal").transform.position;
+		recorder.transform.rotation = GameObject.Find("SpawnPointNormal").transform.rotation;
 	}
 
 	/// <summary>
@@ -39,7 +39,7 @@ public class Track : MonoBehaviour {
 			// The else binds to the volta check. Lap 0 starts recording, laps 1 and 2 set
 			// subscores, and lap 3 finishes and freezes the car.
 			if (@checked.length == 0) if (volta < 3) {
-				@checked.Add((object) c);
+				@checked.Add(c);
 				if (volta == 0) recorder.StartRecording(); else recorder.SetSubscore(volta);
 				gui.DisparaInterface(volta);
 			} else {
@@ -48,7 +48,7 @@ public class Track : MonoBehaviour {
 				recorder.rigidbody.isKinematic = true;
 			}
 		} else if (@checked.length > 0 && ((Checkpoint) @checked[@checked.length - 1]).index + 1 == c.index) {
-			@checked.Add((object) c);
+			@checked.Add(c);
 		}
 	}
 
