@@ -69,14 +69,14 @@ public class LoadingInterface : MonoBehaviour {
         void FixedUpdate() {
                 if (!fadingOut)
                 {
-                        bool b = true;
+                        bool allLoaded = true;
                         // Fading starts only once every level after index 0 can be loaded; the
                         // fadingOut flag keeps it to one start.
                         for (int i = 1; i < Application.levelCount; i++)
                                 if (!Application.CanStreamedLevelBeLoaded(i))
-                                        b = false;
+                                        allLoaded = false;
                  
-                        if (b)
+                        if (allLoaded)
                         {
                                 fadingOut = true;
                                 StartCoroutine("FadeOut");

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turns every prop carrying one of the tags below into a physics body when the scene starts, so
-/// the truck can knock it over.
+/// the car can knock it over.
 /// </summary>
 [Serializable]
 public class Quebravel : MonoBehaviour

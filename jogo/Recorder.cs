@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 using Array = UnityScript.Lang.Array;
 
 /// <summary>
-/// Samples the truck's body and wheel poses at a fixed interval during a run and keeps the fastest
+/// Samples the car's body and wheel poses at a fixed interval during a run and keeps the fastest
 /// run as the ghost.
 /// </summary>
 [Serializable]
@@ -109,15 +109,15 @@ public class Recorder : MonoBehaviour
         }
         else if (res.Length >= 8)
         {
-            byte[] floatBytes = new byte[4];
-            byte[] intBytes = new byte[4];
+            byte[] scoreBytes = new byte[4];
+            byte[] intervalBytes = new byte[4];
 
             MemoryStream mStream = new MemoryStream(res, 0, 8);
 
-            mStream.Read(floatBytes, 0, 4);
-            mStream.Read(intBytes, 0, 4);
+            mStream.Read(scoreBytes, 0, 4);
+            mStream.Read(intervalBytes, 0, 4);
 
-            Recorder.ghostScore = BitConverter.ToSingle(floatBytes, 0);
+            Recorder.ghostScore = BitConverter.ToSingle(scoreBytes, 0);
             if (Globais.userName == Globais.ghostName)
             {
                 // Exactly 8 bytes means a score with no frames, which does not count as a best
@@ -127,7 +127,7 @@ public class Recorder : MonoBehaviour
                     Recorder.bestTime = Recorder.ghostScore;
                 }
             }
-            currentInterval = BitConverter.ToSingle(intBytes, 0);
+            currentInterval = BitConverter.ToSingle(intervalBytes, 0);
             this.updateInterval = currentInterval;
             // Frames start after the 8-byte header.
             replay.SetReplay(ReplaySerializer.ReplayObjectArrayFromByteArray(res, 8, (res.Length - 8)), currentInterval);
@@ -137,7 +137,7 @@ public class Recorder : MonoBehaviour
 
     public void FixedUpdate()
     {
-        // Recording runs only after StartRecording has made the array and while the truck is not
+        // Recording runs only after StartRecording has made the array and while the car is not
         // kinematic.
         if (transformArray != null && !this.rigidbody.isKinematic)
         {

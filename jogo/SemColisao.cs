@@ -8,16 +8,16 @@ public class SemColisao : MonoBehaviour {
 	/// "ColisaoTrigger" into triggers.
 	/// </summary>
 	public void Start() {
-		GameObject[] peixes = GameObject.FindGameObjectsWithTag("SemColisao");
+		GameObject[] objetos = GameObject.FindGameObjectsWithTag("SemColisao");
 		int i = 0;
-		while (i < ((Array)peixes).Length) {
-			UnityEngine.Object.Destroy(((GameObject)peixes[i]).collider);
+		while (i < objetos.Length) {
+			UnityEngine.Object.Destroy(objetos[i].collider);
 			i = i + 1;
 		}
-		peixes = GameObject.FindGameObjectsWithTag("ColisaoTrigger");
+		objetos = GameObject.FindGameObjectsWithTag("ColisaoTrigger");
 		i = 0;
-		while (i < ((Array)peixes).Length) {
-			((GameObject)peixes[i]).collider.isTrigger = true;
+		while (i < objetos.Length) {
+			objetos[i].collider.isTrigger = true;
 			i = i + 1;
 		}
 	}

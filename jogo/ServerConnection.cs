@@ -17,14 +17,14 @@ public class ServerConnection : MonoBehaviour {
 	void ReplayCallback(byte[] res, string err) {
 		if(err == null) {
 			if(res.Length >= 8) {
-				byte[] sf = new byte[4]; // score
-				byte[] si = new byte[4];
+				byte[] scoreBytes = new byte[4];
+				byte[] intervalBytes = new byte[4];
 				MemoryStream tr = new MemoryStream(res, 0, 8);
 				
-				tr.Read(sf, 0, 4);
-				tr.Read(si, 0, 4);
+				tr.Read(scoreBytes, 0, 4);
+				tr.Read(intervalBytes, 0, 4);
 				
-				Debug.Log(" score " + BitConverter.ToSingle(sf, 0) + "| inter: " + BitConverter.ToSingle(si, 0));
+				Debug.Log(" score " + BitConverter.ToSingle(scoreBytes, 0) + "| inter: " + BitConverter.ToSingle(intervalBytes, 0));
 			} else {
 				Debug.Log("ERROR: zoou o barraco");
 			}
