@@ -155,12 +155,12 @@ public class GUIJogo : MonoBehaviour
     private bool bMostraUpload = false;
     private bool bMostraDesafiado = false;
     private UnityScript.Lang.Array vTweenScale;
-    float distance = (float)15.0;
+    float distance = 15.0f;
     float x = 0.0f;
     int y = 30;
     public Transform target;
     public GameObject gamePlayerType;
-    float temp = 0;
+    float fadeTimer = 0;
 
 
 
@@ -348,10 +348,9 @@ public class GUIJogo : MonoBehaviour
 
         // guiAlpha drives the black fade and the HUD, so the color is reset to it after each block
         // that changes alpha.
-        Color tempColor2 = GUI.color;
-        tempColor2.a = guiAlpha;
-        GUI.color = tempColor2;
-        Color tempColor3;
+        Color guiColor = GUI.color;
+        guiColor.a = guiAlpha;
+        GUI.color = guiColor;
         // Speedometer and buttons are hidden during the error screen and the black fades.
         if (Globais.estado != Globais.ERRO && estado != Globais.FADING_PLAY && estado != Globais.FADING_PLAY_OUT && estado != Globais.FADING_GAME_OVER)
         {
@@ -359,26 +358,26 @@ public class GUIJogo : MonoBehaviour
             // HUD alpha in slot 13.
             if (estado == Globais.INTERFACE_IN)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = 1;
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = 1;
+                GUI.color = guiColor;
             }
             else if(guiAlpha == 1)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = (float)vTweenScale[13];
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = (float)vTweenScale[13];
+                GUI.color = guiColor;
             }
             GUI.BeginGroup(new Rect(Screen.width - 233, Screen.height - 235, 256, 256));
             GUI.DrawTexture(new Rect(0, 0, 256, 256), velocimetroBg);
-            Vector2 t = new Vector2(119, 105);
-            // The needle sweeps 270 degrees, about 73 speed units at 3.7 degrees each. rot2 runs
-            // from 90 down to -180. The rotation is undone right after the draw so it does not
-            // skew later controls.
-            float rot2 = 90 - Mathf.Clamp(Mathf.Abs(car.motorSpeed) * 3.7f, 0, 270);
-            GUIUtility.RotateAroundPivot(rot2 * -1, t);
+            Vector2 pivot = new Vector2(119, 105);
+            // The needle sweeps 270 degrees, about 73 speed units at 3.7 degrees each.
+            // rotacaoPonteiro runs from 90 down to -180. The rotation is undone right after the draw
+            // so it does not skew later controls.
+            float rotacaoPonteiro = 90 - Mathf.Clamp(Mathf.Abs(car.motorSpeed) * 3.7f, 0, 270);
+            GUIUtility.RotateAroundPivot(rotacaoPonteiro * -1, pivot);
             GUI.DrawTexture(new Rect(55, 41, 64, 64), velocimetroPonteiro);
-            GUIUtility.RotateAroundPivot(rot2, t);
+            GUIUtility.RotateAroundPivot(rotacaoPonteiro, pivot);
             // The shown number uses another factor, 3.05, so the dial and the number do not scale
             // alike.
             GUI.Label(new Rect(80, 123, 75, 60), ("" + Mathf.Floor(Mathf.Abs(car.motorSpeed) * 3.05f)), GuiStyleMenuVelocidade);
@@ -406,27 +405,27 @@ public class GUIJogo : MonoBehaviour
                 bAlphaIco1 = false;
                 StartCoroutine("WaitStopAndStartCoroutine", new object[] { 0.0f, new object[] { "FTweenScale7", new float[] { 0f, 0.5f } } });
             }
-            tempColor2 = GUI.color;
-            tempColor2.a = (float)vTweenScale[7];
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = (float)vTweenScale[7];
+            GUI.color = guiColor;
             GUI.DrawTexture(new Rect(3, 181, 64, 16), homeOver);
 
 
 
-            tempColor2 = GUI.color;
-            tempColor2.a = guiAlpha;
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = guiAlpha;
+            GUI.color = guiColor;
             if (estado == Globais.INTERFACE_IN)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = 1;
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = 1;
+                GUI.color = guiColor;
             }
             else if(guiAlpha == 1)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = (float)vTweenScale[13];
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = (float)vTweenScale[13];
+                GUI.color = guiColor;
             }
 
             if (GUI.Button(new Rect(74, 185, 20, 20), new GUIContent(""), btnStyle))
@@ -451,26 +450,26 @@ public class GUIJogo : MonoBehaviour
                 bAlphaIco2 = false;
                 StartCoroutine("WaitStopAndStartCoroutine", new object[] { 0.0f, new object[] { "FTweenScale8", new float[] { 0f, 0.5f } } });
             }
-            tempColor2 = GUI.color;
-            tempColor2.a = (float)vTweenScale[8];
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = (float)vTweenScale[8];
+            GUI.color = guiColor;
             GUI.DrawTexture(new Rect(44, 204, 64, 16), restartOver);
             
 
-            tempColor2 = GUI.color;
-            tempColor2.a = guiAlpha;
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = guiAlpha;
+            GUI.color = guiColor;
             if (estado == Globais.INTERFACE_IN)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = 1;
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = 1;
+                GUI.color = guiColor;
             }
             else if(guiAlpha == 1)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = (float)vTweenScale[13];
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = (float)vTweenScale[13];
+                GUI.color = guiColor;
             }
             
 
@@ -506,26 +505,26 @@ public class GUIJogo : MonoBehaviour
                 bAlphaIco3 = false;
                 StartCoroutine("WaitStopAndStartCoroutine", new object[] { 0.0f, new object[] { "FTweenScale9", new float[] { 0f, 0.5f } } });
             }
-            tempColor2 = GUI.color;
-            tempColor2.a = (float)vTweenScale[9];
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = (float)vTweenScale[9];
+            GUI.color = guiColor;
             GUI.DrawTexture(new Rect(89, 212, 64, 16), blurOver);
 
 
-            tempColor2 = GUI.color;
-            tempColor2.a = guiAlpha;
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = guiAlpha;
+            GUI.color = guiColor;
             if (estado == Globais.INTERFACE_IN)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = 1;
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = 1;
+                GUI.color = guiColor;
             }
             else if(guiAlpha == 1)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = (float)vTweenScale[13];
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = (float)vTweenScale[13];
+                GUI.color = guiColor;
             }
 
             if (comAudio)
@@ -560,26 +559,26 @@ public class GUIJogo : MonoBehaviour
                 bAlphaIco4 = false;
                 StartCoroutine("WaitStopAndStartCoroutine", new object[] { 0.0f, new object[] { "FTweenScale10", new float[] { 0f, 0.5f } } });
             }
-            tempColor2 = GUI.color;
-            tempColor2.a = (float)vTweenScale[10];
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = (float)vTweenScale[10];
+            GUI.color = guiColor;
             GUI.DrawTexture(new Rect(129, 202, 64, 16), audioOverImg);
 
 
-            tempColor2 = GUI.color;
-            tempColor2.a = guiAlpha;
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = guiAlpha;
+            GUI.color = guiColor;
             if (estado == Globais.INTERFACE_IN)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = 1;
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = 1;
+                GUI.color = guiColor;
             }
             else if(guiAlpha == 1)
             {
-                tempColor2 = GUI.color;
-                tempColor2.a = (float)vTweenScale[13];
-                GUI.color = tempColor2;
+                guiColor = GUI.color;
+                guiColor.a = (float)vTweenScale[13];
+                GUI.color = guiColor;
             }
 
             GUI.DrawTexture(new Rect(167, 160, 32, 32), fullscreenOn);
@@ -597,30 +596,30 @@ public class GUIJogo : MonoBehaviour
                 bAlphaIco5 = false;
                 StartCoroutine("WaitStopAndStartCoroutine", new object[] { 0.0f, new object[] { "FTweenScale11", new float[] { 0f, 0.5f } } });
             }
-            tempColor2 = GUI.color;
-            tempColor2.a = (float)vTweenScale[11];
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = (float)vTweenScale[11];
+            GUI.color = guiColor;
             GUI.DrawTexture(new Rect(168, 185, 64, 16), fullscreenOver);
 
-            tempColor2 = GUI.color;
-            tempColor2.a = guiAlpha;
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = guiAlpha;
+            GUI.color = guiColor;
 
             GUI.EndGroup();
 
 
-            tempColor2 = GUI.color;
-            tempColor2.a = guiAlpha;
-            GUI.color = tempColor2;
+            guiColor = GUI.color;
+            guiColor.a = guiAlpha;
+            GUI.color = guiColor;
 
         }
         
         
         if (Globais.estado == Globais.ERRO)
         {
-            tempColor3 = GUI.color;
-            tempColor3.a = 1;
-            GUI.color = tempColor3;
+            guiColor = GUI.color;
+            guiColor.a = 1;
+            GUI.color = guiColor;
             // Stretches the warning image beyond the screen edges, scaling a 1024x512 layout to
             // the window.
             GUI.DrawTexture(new Rect(-264 * (Screen.width / 1024f), -40 * (Screen.height / 512f), Screen.width + (264 * 2 * (Screen.width / 1024f)), Screen.height + (40 * 2 * (Screen.height / 512f))), aviso);
@@ -696,9 +695,9 @@ public class GUIJogo : MonoBehaviour
                     // Botões de Melhorar Tempo
                     if (melhorouTempo >= 0 || JogarNovamenteFlag)
                     {
-                        tempColor2 = GUI.color;
-                        tempColor2.a = (float)vTweenScale[22];
-                        GUI.color = tempColor2;
+                        guiColor = GUI.color;
+                        guiColor.a = (float)vTweenScale[22];
+                        GUI.color = guiColor;
 
                         GUI.DrawTexture(new Rect(Screen.width / 2 - 237, Screen.height - 144, finalHome.width, finalHome.height), finalHome);
                         if (GUI.Button(new Rect(Screen.width / 2 - 184, Screen.height - 116, finalHome.width - 106, finalHome.height - 56), new GUIContent(""), btnStyle))
@@ -753,26 +752,26 @@ public class GUIJogo : MonoBehaviour
 
                         if ((float)vTweenScale[22] == 1f)
                         {
-                            tempColor2 = GUI.color;
-                            tempColor2.a = (float)vTweenScale[16];
-                            GUI.color = tempColor2;
+                            guiColor = GUI.color;
+                            guiColor.a = (float)vTweenScale[16];
+                            GUI.color = guiColor;
                         }
                         else if ((float)vTweenScale[22] > 0.5f)
                         {
-                            tempColor2 = GUI.color;
-                            tempColor2.a = (float)vTweenScale[16];
-                            GUI.color = tempColor2;
+                            guiColor = GUI.color;
+                            guiColor.a = (float)vTweenScale[16];
+                            GUI.color = guiColor;
                         }
                         GUI.DrawTexture(new Rect(Screen.width / 2 - 63, Screen.height - 154, jogarFumaca.width, jogarFumaca.height), jogarFumaca);
-                        tempColor2 = GUI.color;
-                        tempColor2.a = (float)vTweenScale[22];
-                        GUI.color = tempColor2;
+                        guiColor = GUI.color;
+                        guiColor.a = (float)vTweenScale[22];
+                        GUI.color = guiColor;
                         GUI.DrawTexture(new Rect(Screen.width / 2 - 63, Screen.height - 154, 256, 128), jogarTexto);
 
 
-                        tempColor2 = GUI.color;
-                        tempColor2.a = guiAlpha;
-                        GUI.color = tempColor2;
+                        guiColor = GUI.color;
+                        guiColor.a = guiAlpha;
+                        GUI.color = guiColor;
                     }
 
                     // Upload    
@@ -797,9 +796,9 @@ public class GUIJogo : MonoBehaviour
                 {
                     if (guiAlpha == 1)
                     {
-                        tempColor3 = GUI.color;
-                        tempColor3.a = (float)vTweenScale[13];
-                        GUI.color = tempColor3;
+                        guiColor = GUI.color;
+                        guiColor.a = (float)vTweenScale[13];
+                        GUI.color = guiColor;
                     }
                     // Mapa
                     GUI.BeginGroup(new Rect(-35, Screen.height - 286, 256, 256));
@@ -941,9 +940,9 @@ public class GUIJogo : MonoBehaviour
                             Time.timeScale = lastTimeScale;
                         }
                     }
-                    tempColor2 = GUI.color;
-                    tempColor2.a = guiAlpha;
-                    GUI.color = tempColor2;
+                    guiColor = GUI.color;
+                    guiColor.a = guiAlpha;
+                    GUI.color = guiColor;
                 }
             }
         }
@@ -1360,9 +1359,9 @@ public class GUIJogo : MonoBehaviour
     /// <summary>
     /// Fades from start to end over length seconds, then advances the countdown state machine one
     /// step. Only INTERFACE_IN, FADING_PLAY_OUT and IN_5 drive guiAlpha; every other state fades
-    /// the unused field temp, so those steps act as pure timers of the same length. Example:
-    /// GUIFade(0, 1, 0.4f) at 60 fps adds 1 / 0.4 / 60 ≈ 0.0417 per frame and finishes in about 24
-    /// frames.
+    /// fadeTimer, which nothing draws, so those steps act as pure timers of the same length.
+    /// Example: GUIFade(0, 1, 0.4f) at 60 fps adds 1 / 0.4 / 60 ≈ 0.0417 per frame and finishes in
+    /// about 24 frames.
     /// </summary>
     public IEnumerator GUIFade(float start, float end, float length)
     {
@@ -1381,13 +1380,13 @@ public class GUIJogo : MonoBehaviour
         }
         else
         {
-            temp = start;
-            while (temp != end)
+            fadeTimer = start;
+            while (fadeTimer != end)
             {
-                temp = Mathf.Clamp(temp + (((end - start) * (1 / length)) * Time.deltaTime), start > end ? end : start, start > end ? start : end);
+                fadeTimer = Mathf.Clamp(fadeTimer + (((end - start) * (1 / length)) * Time.deltaTime), start > end ? end : start, start > end ? start : end);
                 yield return null;
             }
-            temp = end;
+            fadeTimer = end;
         }
 
         // The transitions below chain with Update: Update turns ESTADO_n into IN_n and CHANGE_n
@@ -1463,19 +1462,18 @@ public class GUIJogo : MonoBehaviour
     /// </summary>
     public IEnumerator SomeTampao(float start, float end, float length)
     {
-        GUITexture myguite = (GUITexture)GameObject.Find("GUIPreto").GetComponent(typeof(GUITexture));
-        float temp = start;
-        Color tempColor = myguite.color;
-        tempColor.a = temp;
-        myguite.color = tempColor;
-        while (myguite.color.a != end)
+        GUITexture guiPreto = (GUITexture)GameObject.Find("GUIPreto").GetComponent(typeof(GUITexture));
+        float alpha = start;
+        Color tempColor = guiPreto.color;
+        tempColor.a = alpha;
+        guiPreto.color = tempColor;
+        while (guiPreto.color.a != end)
         {
-            temp = Mathf.Clamp(myguite.color.a + (((end - start) * (1 / length)) * Time.deltaTime), start > end ? end : start, start > end ? start : end);
-            myguite.color = new Color(0, 0, 0, temp);
+            alpha = Mathf.Clamp(guiPreto.color.a + (((end - start) * (1 / length)) * Time.deltaTime), start > end ? end : start, start > end ? start : end);
+            guiPreto.color = new Color(0, 0, 0, alpha);
             yield return null;
         }
-        temp = end;
-        myguite.color = new Color(0, 0, 0, temp);
+        guiPreto.color = new Color(0, 0, 0, end);
     }
 
     /// <summary>

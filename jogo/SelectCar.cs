@@ -119,10 +119,10 @@ public class SelectCar : MonoBehaviour {
 		estado = Globais.INTRO;
 		// The full-screen black overlay starts clear. SomeTampao fades it in only when leaving for
 		// the race.
-		GUITexture wtf = GameObject.Find("GUIPreto").GetComponent<GUITexture>();
-		Color wtfColor = wtf.color;
-		wtfColor.a = 0;
-		wtf.color = wtfColor;
+		GUITexture guiPreto = GameObject.Find("GUIPreto").GetComponent<GUITexture>();
+		Color guiPretoColor = guiPreto.color;
+		guiPretoColor.a = 0;
+		guiPreto.color = guiPretoColor;
 	}
 	
 	/// <summary>
@@ -137,7 +137,6 @@ public class SelectCar : MonoBehaviour {
 		float duration = Convert.ToSingle(parameters[2]);
 		float easingX;
 		float currentTimeX = 0;
-		float easingEndX;
 		Vector3 d2;
 		while (currentTimeX<duration)  {
 			currentTimeX += Time.deltaTime;
@@ -150,9 +149,8 @@ public class SelectCar : MonoBehaviour {
 			yield return null;
 		}
 		// Snap to the exact end value, because the loop stops on time, not on value.
-		easingEndX = endValue;
 		d2 = target.localEulerAngles;
-		d2.y = easingEndX;
+		d2.y = endValue;
 		target.localEulerAngles = d2;
 		// Resets the drift forces so FixedUpdate's idle spin restarts from rest after a turn.
 		forca1=0;
@@ -184,7 +182,6 @@ public class SelectCar : MonoBehaviour {
 		float start = (float)vTweenScale[0];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         currentTimeX += Time.deltaTime;
@@ -192,8 +189,7 @@ public class SelectCar : MonoBehaviour {
         vTweenScale[0] = easingX;
         yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[0] = easingEndX;
+        vTweenScale[0] = endValue;
     }
 	
     protected IEnumerator FNomes(object[] parameters) {
@@ -202,7 +198,6 @@ public class SelectCar : MonoBehaviour {
 		float start = (float)vTweenScale[1];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         currentTimeX += Time.deltaTime;
@@ -210,8 +205,7 @@ public class SelectCar : MonoBehaviour {
         vTweenScale[1] = easingX;
         yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[1] = easingEndX;
+        vTweenScale[1] = endValue;
     }
 	
     protected IEnumerator FCores(object[] parameters) {
@@ -220,7 +214,6 @@ public class SelectCar : MonoBehaviour {
 		float start = (float)vTweenScale[3];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         currentTimeX += Time.deltaTime;
@@ -228,8 +221,7 @@ public class SelectCar : MonoBehaviour {
         vTweenScale[3] = easingX;
         yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[3] = easingEndX;
+        vTweenScale[3] = endValue;
     }	
 	
     protected IEnumerator FTweenOverBtnContinuar(object[] parameters) {
@@ -238,7 +230,6 @@ public class SelectCar : MonoBehaviour {
 		float start = (float)vTweenScale[4];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         currentTimeX += Time.deltaTime;
@@ -246,8 +237,7 @@ public class SelectCar : MonoBehaviour {
         vTweenScale[4] = easingX;
         yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[4] = easingEndX;
+        vTweenScale[4] = endValue;
     }
 	
     protected IEnumerator FJogar(object[] parameters) {
@@ -256,7 +246,6 @@ public class SelectCar : MonoBehaviour {
 		float start = (float)vTweenScale[5];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         currentTimeX += Time.deltaTime;
@@ -264,8 +253,7 @@ public class SelectCar : MonoBehaviour {
         vTweenScale[5] = easingX;
         yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[5] = easingEndX;
+        vTweenScale[5] = endValue;
     }	
 	
     /// <summary>
@@ -278,7 +266,6 @@ public class SelectCar : MonoBehaviour {
         float start = (float)vTweenScale[11];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         	currentTimeX += Time.deltaTime;
@@ -286,8 +273,7 @@ public class SelectCar : MonoBehaviour {
         	vTweenScale[11] = easingX;
         	yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[11] = easingEndX;
+        vTweenScale[11] = endValue;
     }
 	
     protected IEnumerator FTweenOverCor2(object[] parameters) {
@@ -296,7 +282,6 @@ public class SelectCar : MonoBehaviour {
         float start = (float)vTweenScale[12];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         	currentTimeX += Time.deltaTime;
@@ -304,8 +289,7 @@ public class SelectCar : MonoBehaviour {
         	vTweenScale[12] = easingX;
         	yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[12] = easingEndX;
+        vTweenScale[12] = endValue;
     }
 	
     protected IEnumerator FTweenOverCor3(object[] parameters) {
@@ -314,7 +298,6 @@ public class SelectCar : MonoBehaviour {
         float start = (float)vTweenScale[13];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         	currentTimeX += Time.deltaTime;
@@ -322,8 +305,7 @@ public class SelectCar : MonoBehaviour {
         	vTweenScale[13] = easingX;
         	yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[13] = easingEndX;
+        vTweenScale[13] = endValue;
     }
 	
     protected IEnumerator FTweenOverCor4(object[] parameters) {
@@ -332,7 +314,6 @@ public class SelectCar : MonoBehaviour {
         float start = (float)vTweenScale[14];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         	currentTimeX += Time.deltaTime;
@@ -340,8 +321,7 @@ public class SelectCar : MonoBehaviour {
         	vTweenScale[14] = easingX;
         	yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[14] = easingEndX;
+        vTweenScale[14] = endValue;
     }
 	
     protected IEnumerator FTweenOverCor5(object[] parameters) {
@@ -350,7 +330,6 @@ public class SelectCar : MonoBehaviour {
         float start = (float)vTweenScale[15];
         float easingX;
         float currentTimeX = 0;
-        float easingEndX;
 		
         while (currentTimeX<duration)  {
         	currentTimeX += Time.deltaTime;
@@ -358,8 +337,7 @@ public class SelectCar : MonoBehaviour {
         	vTweenScale[15] = easingX;
         	yield return null;
         }
-        easingEndX = endValue;
-        vTweenScale[15] = easingEndX;
+        vTweenScale[15] = endValue;
     }
 	
 	
@@ -418,7 +396,7 @@ public class SelectCar : MonoBehaviour {
 	     float i = 0.0f;
 	     int start = (int)corSelecionadaX;
 	     float currentTime = 0.0f;
-	     int colorNew = corPosX[Convert.ToInt32(parameters[0])]-4;
+	     int endX = corPosX[Convert.ToInt32(parameters[0])]-4;
 	     float duration = Convert.ToSingle(parameters[1]);
 	
 	     while (currentTime<duration){
@@ -426,10 +404,10 @@ public class SelectCar : MonoBehaviour {
 			i = Equations.EaseOutElastic(currentTime, 0, 1, duration);
 			// The elastic ease overshoots past 1 and back, so the marker bounces around its
 			// target. Rounding keeps it on whole pixels.
-			corSelecionadaX = Mathf.RoundToInt(start + (colorNew - start) * i);
+			corSelecionadaX = Mathf.RoundToInt(start + (endX - start) * i);
 			yield return null;
 	    }
-	    corSelecionadaX = colorNew;
+	    corSelecionadaX = endX;
 	}
 	
 	/// <summary>
@@ -437,9 +415,8 @@ public class SelectCar : MonoBehaviour {
 	/// fades on its own without leaking into the next draw.
 	/// </summary>
 	public void OnGUI() {	
-		float thisAlpha = guiAlpha;
 		Color guiColor = GUI.color;
-		guiColor.a = thisAlpha;
+		guiColor.a = guiAlpha;
 		GUI.color = guiColor;
 	
 		// During the intro the black texture covers the whole screen while guiAlpha fades it out.
@@ -454,9 +431,8 @@ public class SelectCar : MonoBehaviour {
 				GUI.color = guiColor;
 			}
 			GUI.DrawTexture (new Rect(-64,32,textoSelecione.width,textoSelecione.height),textoSelecione);
-			float bAlpha = guiAlpha; 
 			guiColor = GUI.color;
-			guiColor.a = bAlpha;
+			guiColor.a = guiAlpha;
 			GUI.color = guiColor;
 			// Cars 0 and 3 show the HB name and the SW swap label. 3 is the switch away from 0, so
 			// the labels change only once the turn ends.
@@ -702,9 +678,8 @@ public class SelectCar : MonoBehaviour {
 				guiColor.a = (float)vTweenScale[5];
 				GUI.color = guiColor;
 				GUI.DrawTexture(new Rect(Screen.width-128+10,Screen.height-128+6,128,128) ,jogarRoda);
-				float a2 = guiAlpha; 
 				guiColor = GUI.color;
-				guiColor.a = a2;
+				guiColor.a = guiAlpha;
 				GUI.color = guiColor;
 			} else {
 				Vector2 pivot = new Vector2(Screen.width-128+10+64, Screen.height-128+6+64); 
@@ -724,9 +699,8 @@ public class SelectCar : MonoBehaviour {
 				GUI.color = guiColor;
 			}
 			GUI.DrawTexture(new Rect(Screen.width-256,Screen.height-128,256,128) ,jogarFumaca);
-			float a1 = guiAlpha; 
 			guiColor = GUI.color;
-			guiColor.a = a1;
+			guiColor.a = guiAlpha;
 			GUI.color = guiColor;
 			
 			if (estado != Globais.FADING_MENU_OUT) { // CONTINUAR - TEXTO
@@ -735,9 +709,8 @@ public class SelectCar : MonoBehaviour {
 				GUI.color = guiColor;
 			}
 			GUI.DrawTexture(new Rect(Screen.width-256,Screen.height-128,256,128) ,jogarTexto);
-			float a3 = guiAlpha; 
 			guiColor = GUI.color;
-			guiColor.a = a3;
+			guiColor.a = guiAlpha;
 			GUI.color = guiColor;
 			
 		} else if (estado == Globais.GAME) {
@@ -811,20 +784,19 @@ public class SelectCar : MonoBehaviour {
 	/// </summary>
 	public IEnumerator SomeTampao (float start, float end, float length) {
 		GUITexture blackTurnOut = GameObject.Find("GUIPreto").GetComponent<GUITexture>();
-		float nextTime = start;
+		float alpha = start;
 		Color blackColor = blackTurnOut.color;
-		blackColor.a = nextTime;
+		blackColor.a = alpha;
 		blackTurnOut.color = blackColor;
 		while (blackTurnOut.color.a != end){
-			nextTime = Mathf.Clamp(blackTurnOut.color.a + ((end - start) * (1/ length) * Time.deltaTime), start<end? start:end, start<end?end:start);
+			alpha = Mathf.Clamp(blackTurnOut.color.a + ((end - start) * (1/ length) * Time.deltaTime), start<end? start:end, start<end?end:start);
 			blackColor = blackTurnOut.color;
-			blackColor.a = nextTime;
+			blackColor.a = alpha;
 			blackTurnOut.color = blackColor;
 			yield return null;
 		}
-		nextTime = end;
 		blackColor = blackTurnOut.color;
-		blackColor.a = nextTime;
+		blackColor.a = end;
 		blackTurnOut.color = blackColor;
 	}
 	
